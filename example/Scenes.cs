@@ -240,7 +240,7 @@ public static class Scenes
 			p.AddComponent<Plane> ().effect = spark;
 			return p;
 		}).ToArray ();
-		controll.panels = new[] { Panel ("throw", game, false), Panel ("controls", game, false), Panel ("results", game, false) };
+		controll.panels = new[] { Panel ("start", game, false), Panel ("controls", game, false), Panel ("results", game, false) };
 		controll.danger = Panel ("danger", game, false);
 		controll.textUp = Label ("coin label", game).gameObject;
 		controll.textUp.AddComponent<texUP> ();
@@ -263,7 +263,7 @@ public static class Scenes
 		terra.Player = player;
 		ClowdSpawn clouds = Make ("ClowdSpawn", game).AddComponent<ClowdSpawn> ();
 		clouds.TerrPrefab = new[] { Prefab (new GameObject ("cloud")) };
-		clouds.curTerr = Make ("first cloud", game, 0, 5);
+		clouds.curTerr = Make ("first cloud", game, 20, 5);
 		clouds.dlinaTerra = 15;
 		clouds.Player = player;
 		HousSpawn houses = Make ("HousSpawn", game).AddComponent<HousSpawn> ();
