@@ -106,7 +106,6 @@ namespace UnityEngine
 			Application.scene.Add (this);
 		}
 
-		public bool activeSelf => self;
 		public bool active => self;
 		public bool activeInHierarchy => self && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
