@@ -11,7 +11,7 @@ public class ClowdSpawn : MonoBehaviour {
 	public float rasstOtNachala = 25;
 	public bool stroyLevel = true;
 
-	void Satrt () {
+	void Start () {
 	
 	}
 	

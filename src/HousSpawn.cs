@@ -13,7 +13,7 @@ public class HousSpawn : MonoBehaviour {
 	public bool stroyLevel = true;
 	
 
-	void Satrt () {
+	void Start () {
 		
 	}
 	

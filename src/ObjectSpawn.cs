@@ -12,7 +12,7 @@ public class ObjectSpawn : MonoBehaviour {
 	private int w;
 
 	public bool stroyLevel = true;
-	void Satrt () {
+	void Start () {
 		
 	}
 	

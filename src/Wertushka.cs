@@ -12,7 +12,7 @@ public class Wertushka : MonoBehaviour {
 	public bool stroyLevel = true;
 	private int i = 1;
 
-	void Satrt () {
+	void Start () {
 
 	}
 	
