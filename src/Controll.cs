@@ -274,7 +274,7 @@ public class Controll : MonoBehaviour
 	}
 	
 	
-	public void GetCoints(GameObject obj){
+	public void GetCoins(GameObject obj){
 		textUp.SetActive (false);
 		if (booster != true) {
 			// A coin gives 5, or 10 while boosting, plus the ability 0 level.

@@ -23,7 +23,7 @@ public class Plane : MonoBehaviour
 	void OnTriggerEnter2D(Collider2D col){
 		
 		if (col.gameObject.tag == "money") {
-		Controll.Instance.GetCoints(col.gameObject);
+		Controll.Instance.GetCoins(col.gameObject);
 			Effect(col.gameObject);
 			AudioControll.Instance.Sound(0);
 			Destroy(col.gameObject);

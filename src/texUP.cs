@@ -6,7 +6,7 @@ public class texUP : MonoBehaviour
 	public int money;
 
 	/// <summary>
-	/// Controll.GetCoints sets money while the label is hidden, then shows it.
+	/// Controll.GetCoins sets money while the label is hidden, then shows it.
 	/// </summary>
 	void OnEnable ()
 	{
