@@ -10,9 +10,9 @@ public class Traning : MonoBehaviour {
 		count = PlayerPrefs.GetInt("ct",0);
 		int t = PlayerPrefs.GetInt("gur",0);
 		if(t == 0){
-		Tran();
+		TrainingHint();
 		}else{
-			Guravil();
+			BoostHint();
 		}
 		// Freezes the game until the next tap resumes it and hides the hint.
 		Time.timeScale = 0;
@@ -25,7 +25,7 @@ public class Traning : MonoBehaviour {
 		}
 	}
 
-	void Tran(){
+	void TrainingHint(){
 		// The first hint moves 'ct' to 1 and the second to 2, so each shows once.
 		if (count == 0) {
 			text.text = "Tap and hold the plane to throw.";
@@ -37,7 +37,7 @@ public class Traning : MonoBehaviour {
 		}
 	}
 
-	void Guravil(){
+	void BoostHint(){
 		text.text = "Wow! Stars would give you even more points now! Collect it quickly!";
 			PlayerPrefs.GetInt("gur",2);
 	}
