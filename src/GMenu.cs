@@ -15,7 +15,7 @@ public class GMenu : MonoBehaviour
 	private Camera cam;
 	public float screenAspect; 
 	private float width;
-	private float heigth;
+	private float height;
 
 
 	void Awake () {
