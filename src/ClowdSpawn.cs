@@ -30,12 +30,10 @@ public class ClowdSpawn : MonoBehaviour {
 		// Below height 5 the cloud goes at y 5. Otherwise it goes 0 to 2 above this spawner, since
 		// int Random.Range excludes the max.
 		if (transform.position.y < 5) {
-			GameObject terra = (GameObject)Instantiate (TerrPrefab [t],new Vector3 (curTerr.transform.position.x+dlinaTerra, 5, 0), TerrPrefab [t].transform.rotation);
-			curTerr = terra;
+			curTerr = (GameObject)Instantiate (TerrPrefab [t],new Vector3 (curTerr.transform.position.x+dlinaTerra, 5, 0), TerrPrefab [t].transform.rotation);
 		} else {
-			GameObject terra = (GameObject)Instantiate (TerrPrefab [t],new Vector3 (curTerr.transform.position.x+dlinaTerra, transform.position.y + Random.Range (0,3), 0
+			curTerr = (GameObject)Instantiate (TerrPrefab [t],new Vector3 (curTerr.transform.position.x+dlinaTerra, transform.position.y + Random.Range (0,3), 0
 			                                                                       ), TerrPrefab [t].transform.rotation);
-			curTerr = terra;
 		}
 
 		rasstOtNachala+= dlinaTerra;

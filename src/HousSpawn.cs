@@ -29,8 +29,7 @@ public class HousSpawn : MonoBehaviour {
 	
 	void CreateSegment(){
 		int t = Random.Range (0, TerrPrefab.Length);
-			GameObject terra = (GameObject)Instantiate (TerrPrefab [t],new Vector3 (curTerr.transform.position.x+prefDist[t], 0, 0), TerrPrefab [t].transform.rotation);
-			curTerr = terra;	
+			curTerr = (GameObject)Instantiate (TerrPrefab [t],new Vector3 (curTerr.transform.position.x+prefDist[t], 0, 0), TerrPrefab [t].transform.rotation);
 		// The threshold follows the new house's x, not a fixed length.
 		rasstOtNachala = curTerr.transform.position.x;
 		stroyLevel = true;

@@ -37,10 +37,9 @@ public class ObjectSpawn : MonoBehaviour {
 		else{
 			w = 5;}
 		// The height offset is -2 or -1, since int Random.Range excludes the max.
-		GameObject terra = (GameObject)Instantiate (TerrPrefab [w],new Vector3 (curTerr.transform.position.x+dlinaTerra, transform.position.y + Random.Range (-2,1), 
+		curTerr = (GameObject)Instantiate (TerrPrefab [w],new Vector3 (curTerr.transform.position.x+dlinaTerra, transform.position.y + Random.Range (-2,1), 
 		                                                                       0
 		                                                                      ), TerrPrefab [w].transform.rotation);
-		curTerr = terra;
 		rasstOtNachala +=  dlinaTerra;
 		stroyLevel = true;
 	}

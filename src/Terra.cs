@@ -30,8 +30,7 @@ public class Terra : MonoBehaviour {
 	
 	void CreateSegment(){
 		int t = Random.Range (0, TerrPrefab.Length);
-		GameObject terra = (GameObject)Instantiate (TerrPrefab [t],new Vector3 (curTerr.transform.position.x+dlinaTerra, 0, 0), TerrPrefab [t].transform.rotation);
-		curTerr = terra;
+		curTerr = (GameObject)Instantiate (TerrPrefab [t],new Vector3 (curTerr.transform.position.x+dlinaTerra, 0, 0), TerrPrefab [t].transform.rotation);
 		rasstOtNachala +=  dlinaTerra;
 		stroyLevel = true;
 	}

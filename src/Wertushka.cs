@@ -31,8 +31,7 @@ public class Wertushka : MonoBehaviour {
 	void CreateSegment(){
 		int t = Random.Range (0, TerrPrefab.Length);
 		// Always placed at height -4.
-		GameObject terra = (GameObject)Instantiate (TerrPrefab [t],new Vector3 (curTerr.transform.position.x+dlinaTerra, -4, 0), TerrPrefab [t].transform.rotation);
-		curTerr = terra;
+		curTerr = (GameObject)Instantiate (TerrPrefab [t],new Vector3 (curTerr.transform.position.x+dlinaTerra, -4, 0), TerrPrefab [t].transform.rotation);
 		rasstOtNachala +=  dlinaTerra;
 		stroyLevel = true;
 	}
