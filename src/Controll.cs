@@ -71,8 +71,7 @@ public class Controll : MonoBehaviour
 		panels [0].SetActive (true);
 		// Tutorial step 'ct' 0 shows the throw hint here. StartFly shows the control hint at step
 		// 1.
-		int t = PlayerPrefs.GetInt ("ct", 0);
-		if (t == 0) {
+		if (PlayerPrefs.GetInt ("ct", 0) == 0) {
 			tren.SetActive (true);
 		}
 
@@ -227,8 +226,7 @@ public class Controll : MonoBehaviour
 
 		panels [1].SetActive (true);
 		game = true;
-		int t = PlayerPrefs.GetInt ("ct");
-		if (t == 1) {
+		if (PlayerPrefs.GetInt ("ct") == 1) {
 			tren.SetActive (true);
 		}
 	}
@@ -263,8 +261,7 @@ public class Controll : MonoBehaviour
 		down = false;
 	}
 	public void Booster(){
-		int t = PlayerPrefs.GetInt ("gur", 0);
-		if (t == 0) {
+		if (PlayerPrefs.GetInt ("gur", 0) == 0) {
 			PlayerPrefs.SetInt ("gur",1);
 			tren.SetActive (true);
 		}

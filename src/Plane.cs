@@ -51,8 +51,7 @@ public class Plane : MonoBehaviour
 	}
 
 	void Effect(GameObject obj){
-		GameObject eff = (GameObject)Instantiate (effect, obj.transform.position, obj.transform.rotation);
 		// Each effect is removed after 2 s.
-		Destroy (eff, 2);
+		Destroy (Instantiate (effect, obj.transform.position, obj.transform.rotation), 2);
 	}
 }

@@ -23,8 +23,7 @@ public class Shop : MonoBehaviour
 	void Awake(){
 		Instance = this;
 		// 'rest' from Restart opens the play panel once, then is cleared.
-		int t = PlayerPrefs.GetInt("rest",0);
-		if(t == 1){
+		if(PlayerPrefs.GetInt("rest",0) == 1){
 			Play();
 			PlayerPrefs.SetInt("rest",0);
 		}

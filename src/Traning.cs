@@ -8,8 +8,7 @@ public class Traning : MonoBehaviour {
 
 	void OnEnable () {
 		count = PlayerPrefs.GetInt("ct",0);
-		int t = PlayerPrefs.GetInt("gur",0);
-		if(t == 0){
+		if(PlayerPrefs.GetInt("gur",0) == 0){
 		TrainingHint();
 		}else{
 			BoostHint();
